@@ -54,6 +54,7 @@ public class playerStatsCtrl : MonoBehaviour
         // prefab also needs a playerDataCtrl component.
         palyer4StatsGO = Instantiate(Resources.Load(enemyName) , new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         playerDataCtrl playerDataCtrlScript = palyer4StatsGO.GetComponent(typeof(playerDataCtrl)) as playerDataCtrl;
+        persistScript.enemyLevel = float.Parse(playerDataCtrlScript.level);
 
         palyer4StatsGO.name = "statsPlayer";
         palyer4StatsGO.transform.parent = MCAM; ;

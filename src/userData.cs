@@ -48,6 +48,7 @@ public class userData : MonoBehaviour
     {
         alterGO = GameObject.Find("alertText");
         db.OpenDB("dragonballz.db");
+        db.CreateTable(tableName, col, colType);
         statusString = "Opened Data base ";
 
     }
