@@ -72,6 +72,7 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
 
         /// <summary>An object of exactly this name in the scene, or null.</summary>
