@@ -57,7 +57,7 @@ public static class Host
                 Drag(new Vector2(F(w[1]), F(w[2])), int.Parse(w[3]));
                 break;
             case "pinch":
-                Vector2 a = Centre - new Vector2(100, 0), b = Centre + new Vector2(100, 0), d = new Vector2(F(w[1]), 0);
+                Vector2 a = Centre - new Vector2(500, 0), b = Centre + new Vector2(500, 0), d = new Vector2(F(w[1]), 0);
                 Frame(Touch(TouchPhase.Began, a, default, 0), Touch(TouchPhase.Began, b, default, 0));
                 Frame(Touch(TouchPhase.Moved, a, default, 0), Touch(TouchPhase.Moved, b + d, d, 0));
                 Frame(Touch(TouchPhase.Ended, a, default, 0), Touch(TouchPhase.Ended, b + d, default, 0));
@@ -173,7 +173,7 @@ public static class Host
     static string Value(object v) => v switch
     {
         null => "null",
-        UnityEngine.Object o => o ? o.name : "null",
+        UnityEngine.Object o => !o ? "null" : o is Component c ? c.gameObject.name : o.name,
         string t => "\"" + t + "\"",
         float f => f.ToString("0.###"),
         IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + Value(d[k]))) + "}",
