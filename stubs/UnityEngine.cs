@@ -26,7 +26,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object u ? this == u : !this && o == null;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -59,7 +58,6 @@ namespace UnityEngine
             foreach (Type t in types) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         internal bool InScene => !Dead && !transform.root.gameObject.prefab;
 
         public Component AddComponent(Type t)
@@ -70,7 +68,6 @@ namespace UnityEngine
             if (c is Transform tr) transform = tr;
             return c;
         }
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
@@ -85,7 +82,6 @@ namespace UnityEngine
         internal override bool Dead => destroyed || gameObject.destroyed;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             transform.Walk().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
     }
