@@ -160,11 +160,10 @@ namespace UnityEngine
                 if (!t.owner) invokes.Remove(t);
                 else if (t.due <= Time.time + 1e-4f) { t.due += t.rate; Call(t.owner, t.method); }
             }
-            foreach (Timer t in routines.ToList())
+            foreach (Timer t in routines.Where(t => t.due <= Time.time + 1e-4f).ToList())
             {
                 routines.Remove(t);
-                if (t.due <= Time.time + 1e-4f) Step(t);
-                else routines.Add(t);
+                Step(t);
             }
             Physics.Step();
             foreach (var d in doomed.Where(d => d.due <= Time.time + 1e-4f).ToList())
