@@ -113,7 +113,7 @@ namespace UnityEngine
                 if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f * Time.deltaTime, 0);
                 rb.transform.position += rb.velocity * Time.deltaTime;
                 Collider own = rb.GetComponent<Collider>();
-                if (!own || !own.enabled || !rb) continue;
+                if (!own || !own.enabled) continue;
                 var now = Colliders().Where(c => c != own &&
                     (c.transform.position - own.transform.position).magnitude < c.radius + own.radius).ToHashSet();
                 if (rb.touching != null)
