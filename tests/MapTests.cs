@@ -147,7 +147,7 @@ public class MapTests : GameTest
     [Fact]
     public void MapButtonsSnapAndToggleSettings()
     {
-        File.Delete("/storage/emulated/0/GokuGo/GokuMappppplalalla.png");
+        if (Directory.Exists("/storage/emulated/0/GokuGo")) Directory.Delete("/storage/emulated/0/GokuGo", true);
         Run("wait 1", "click MainCamera takeSnap");
         Assert.True(File.Exists("/storage/emulated/0/GokuGo/GokuMappppplalalla.png"));
         Run("click MainCamera settingsClick");
