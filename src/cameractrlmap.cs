@@ -360,7 +360,7 @@ public class cameractrlmap : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
-        File.Move(myDefaultLocation, myScreenshotLocation);
+        File.Move(myDefaultLocation, myScreenshotLocation, true);
 
        
       
@@ -399,9 +399,10 @@ public class cameractrlmap : MonoBehaviour
             }
 
       
-        // Captures straight to a fixed name in the external folder, so each shot replaces the
-        // previous one.
-        Application.CaptureScreenshot(myScreenshotLocation);
+        // A phone writes a capture under persistentDataPath, so WaitForSecs then moves it to a
+        // fixed name in the external folder, and each shot replaces the previous one.
+        Application.CaptureScreenshot("GokuMapzuzu.png");
+        StartCoroutine(WaitForSecs(myDefaultLocation, myScreenshotLocation));
     }
 
 

@@ -417,7 +417,14 @@ public class worldCtrl2 : MonoBehaviour
 			Application.CaptureScreenshot(fileName);
             string path2 = "/storage/emulated/0/DCIM/Camera/";
 			string path3 = path2 + fileName;
-			System.IO.File.Move(path1, path3);
+			// The capture is written at the end of the frame, so the move waits for it.
+			StartCoroutine(moveSnap(path1, path3));
+        }
+
+        IEnumerator moveSnap(string path1, string path3)
+        {
+            yield return new WaitForSeconds(2f);
+            System.IO.File.Move(path1, path3, true);
         }
 
     public void powerUp()

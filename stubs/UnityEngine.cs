@@ -124,6 +124,8 @@ namespace UnityEngine
         internal static List<(float due, Object o)> doomed = new List<(float, Object)>();
         internal static List<Timer> invokes = new List<Timer>();
         internal static List<Timer> routines = new List<Timer>();
+        /// <summary>Screenshots asked for in this frame, written at its end.</summary>
+        internal static List<string> shots = new List<string>();
         internal static int frame, levelFrame;
         /// <summary>Set by Application.LoadLevel; the host builds that scene after the frame.</summary>
         public static string levelToLoad;
@@ -131,7 +133,7 @@ namespace UnityEngine
         /// <summary>A new, empty world: no objects, no assets, time 0.</summary>
         public static void Reset()
         {
-            objects.Clear(); doomed.Clear(); invokes.Clear(); routines.Clear();
+            objects.Clear(); doomed.Clear(); invokes.Clear(); routines.Clear(); shots.Clear();
             Resources.assets.Clear();
             frame = levelFrame = 0;
             levelToLoad = null;
@@ -171,6 +173,13 @@ namespace UnityEngine
                 doomed.Remove(d);
                 Kill(d.o);
             }
+            foreach (string shot in shots)
+            {
+                try { File.WriteAllBytes(shot, Convert.FromBase64String(
+                    "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==")); }
+                catch (IOException e) { Debug.Log(e); }
+            }
+            shots.Clear();
         }
 
         internal static void Step(Timer t)
@@ -272,10 +281,11 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => Engine.levelToLoad = name;
 
-        /// <summary>No renderer here: writes a blank 1x1 PNG at path (a bare name lands in persistentDataPath).</summary>
-        public static void CaptureScreenshot(string path) =>
-            File.WriteAllBytes(Path.Combine(persistentDataPath, path), Convert.FromBase64String(
-                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+        /// <summary>
+        /// No renderer here: a blank 1x1 PNG, written at the end of the frame. As on a phone, path is
+        /// appended to persistentDataPath, even when it is absolute.
+        /// </summary>
+        public static void CaptureScreenshot(string path) => Engine.shots.Add(persistentDataPath + "/" + path);
     }
 
     public static class Debug

@@ -167,8 +167,10 @@ public class FightTests : GameTest
         Assert.Null(GameObject.Find("scouterFighter(Clone)"));
 
         File.Delete("/storage/emulated/0/DCIM/Camera/GokuFight.png");
-        Run("click FightArena takeSnap");
+        Run("click FightArena takeSnap", "wait 2");
         Assert.True(File.Exists("/storage/emulated/0/DCIM/Camera/GokuFight.png"));
+        Run("click FightArena takeSnap", "wait 2");
+        Assert.False(File.Exists(Path.Combine(dataPath, "GokuFight.png")));
     }
 
     /// <summary>Each float of the tuples equal to three places.</summary>

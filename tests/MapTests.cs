@@ -148,8 +148,10 @@ public class MapTests : GameTest
     public void MapButtonsSnapAndToggleSettings()
     {
         if (Directory.Exists("/storage/emulated/0/GokuGo")) Directory.Delete("/storage/emulated/0/GokuGo", true);
-        Run("wait 1", "click MainCamera takeSnap");
+        Run("wait 1", "click MainCamera takeSnap", "wait 2");
         Assert.True(File.Exists("/storage/emulated/0/GokuGo/GokuMappppplalalla.png"));
+        Run("click MainCamera takeSnap", "wait 2");
+        Assert.False(File.Exists(Path.Combine(dataPath, "GokuMapzuzu.png")));
         Run("click MainCamera settingsClick");
         Assert.Equal(1, Scale("settingsPanel"));
         Run("click MainCamera showTips");
