@@ -46,15 +46,13 @@ public static class Host
                 for (int i = 0; i < Math.Round(F(w[1]) * 30); i++) Frame();
                 break;
             case "tap":
-                Vector3 at = w.Length > 2 ? new Vector3(F(w[1]), F(w[2]), 0)
-                    : Find("MainCamera").GetComponent<Camera>().WorldToScreenPoint(Find(w[1]).transform.position);
-                Tap(new Vector2(at.x, at.y), 1);
+                Tap(w.Length > 2 ? new Vector2(F(w[1]), F(w[2])) : OnScreen(w[1]), 1);
                 break;
             case "taps":
                 for (int i = 1; i <= int.Parse(w[1]); i++) Tap(Centre, i);
                 break;
             case "drag":
-                Drag(new Vector2(F(w[1]), F(w[2])), int.Parse(w[3]));
+                Drag(w.Length > 4 ? OnScreen(w[4]) : Centre, new Vector2(F(w[1]), F(w[2])), int.Parse(w[3]));
                 break;
             case "pinch":
                 Vector2 a = Centre - new Vector2(500, 0), b = Centre + new Vector2(500, 0), d = new Vector2(F(w[1]), 0);
@@ -105,6 +103,13 @@ public static class Host
 
     static float F(string s) => float.Parse(s);
 
+    /// <summary>Where the object shows on MainCamera's screen.</summary>
+    static Vector2 OnScreen(string name)
+    {
+        Vector3 at = Find("MainCamera").GetComponent<Camera>().WorldToScreenPoint(Find(name).transform.position);
+        return new Vector2(at.x, at.y);
+    }
+
     static Touch Touch(TouchPhase phase, Vector2 position, Vector2 delta, int taps) =>
         new Touch { phase = phase, position = position, deltaPosition = delta, tapCount = taps };
 
@@ -128,17 +133,17 @@ public static class Host
         Frame(Touch(TouchPhase.Ended, at, default, count));
     }
 
-    /// <summary>One finger down, n frames that share the whole move, then up.</summary>
-    static void Drag(Vector2 move, int n)
+    /// <summary>One finger down, n frames that share the whole move, then up; like a phone, its tap count is 1.</summary>
+    static void Drag(Vector2 at, Vector2 move, int n)
     {
-        Vector2 at = Centre, step = new Vector2(move.x / n, move.y / n);
-        Frame(Touch(TouchPhase.Began, at, default, 0));
+        Vector2 step = new Vector2(move.x / n, move.y / n);
+        Frame(Touch(TouchPhase.Began, at, default, 1));
         for (int i = 0; i < n; i++)
         {
             at += step;
-            Frame(Touch(TouchPhase.Moved, at, step, 0));
+            Frame(Touch(TouchPhase.Moved, at, step, 1));
         }
-        Frame(Touch(TouchPhase.Ended, at, default, 0));
+        Frame(Touch(TouchPhase.Ended, at, default, 1));
     }
 
     /// <summary>A UI button: the public method on one of the object's components.</summary>

@@ -179,9 +179,8 @@ public class cameractrlmap : MonoBehaviour
 
 
 
-            // Touch 0 with a tap count of 1 passes on every frame while it stays down, so this
-            // raycast can run several times for one touch.
-            if (Input.GetTouch(0).tapCount == 1)
+            // Touch 0 with a tap count of 1 raycasts once, on the frame it is lifted.
+            if (Input.GetTouch(0).tapCount == 1 && Input.GetTouch(0).phase == TouchPhase.Ended)
             {
                 Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.GetTouch(0).position);
                 Debug.Log(Input.mousePosition);

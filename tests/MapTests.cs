@@ -87,7 +87,10 @@ public class MapTests : GameTest
     [Fact]
     public void TapsLabelBuildingsOpenThePanelAndAskForTheCollectScene()
     {
-        Run("wait 1", "tap building1");
+        Run("wait 1", "drag 0 300 5 dbZL1a", "drag 0 300 5 building1");
+        Assert.Null(GameObject.Find("VUFORIACAMX"));
+        Assert.Null(GameObject.Find("buildingLabel(Clone)"));
+        Run("tap building1");
         Transform label = Find("building1").transform.Find("buildingLabel(Clone)");
         Assert.Equal("Capsule Corporation", label.Find("Panel/Text").GetComponent<Text>().text);
         Run("tap building2");
@@ -106,7 +109,7 @@ public class MapTests : GameTest
     [Fact]
     public void AimingAtACaughtBallLocksItSavesItAndReturnsToTheMap()
     {
-        Run("wait 1", "gps 35.5 139.75", "tap dbZL1a");
+        Run("wait 1", "gps 35.5 139.75", "tap dbZL1a", "wait 0.1");
         Assert.NotNull(GameObject.Find("VUFORIACAMX"));
         Assert.Equal((0f, 1f), (Scale("MapParent"), Scale("scouterParent")));
         Assert.Equal("scouterParent", Find("db2Catch").transform.parent.gameObject.name);
