@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System;
 using System.Text;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using Vuforia;
 using UnityEngine.UI;
@@ -216,7 +217,7 @@ public class userData : MonoBehaviour
 
 
         string[] collName2 = new string[] { "valueReal" };
-        string[] valuesName2 = new string[1] { pGO.hpPlayer.ToString() };
+        string[] valuesName2 = new string[1] { pGO.hpPlayer.ToString(CultureInfo.InvariantCulture) };
         string[] colC2 = new string[] { "fieldName" };
         string[] valC2 = new string[] { "'health'" };
 
@@ -227,7 +228,7 @@ public class userData : MonoBehaviour
         }
 
         string[] collName3 = new string[] { "valueReal" };
-        string[] valuesName3 = new string[1] { pGO.expPlayer.ToString() };
+        string[] valuesName3 = new string[1] { pGO.expPlayer.ToString(CultureInfo.InvariantCulture) };
         string[] colC3 = new string[] { "fieldName" };
         string[] valC3 = new string[] { "'experience'" };
 
@@ -238,7 +239,7 @@ public class userData : MonoBehaviour
         }
 
         string[] collName4 = new string[] { "valueReal" };
-        string[] valuesName4 = new string[1] { pGO.powerLevel.ToString() };
+        string[] valuesName4 = new string[1] { pGO.powerLevel.ToString(CultureInfo.InvariantCulture) };
         string[] colC4 = new string[] { "fieldName" };
         string[] valC4 = new string[] { "'powerLevel'" };
 
@@ -317,7 +318,7 @@ public class userData : MonoBehaviour
 
         foreach (string[] atemp3 in mel2)
         {
-            pGO.hpPlayer = float.Parse(atemp3[0]);
+            pGO.hpPlayer = float.Parse(atemp3[0], CultureInfo.InvariantCulture);
         }
 
 
@@ -326,7 +327,7 @@ public class userData : MonoBehaviour
 
         foreach (string[] atempv1 in mel3)
         {
-            pGO.expPlayer = float.Parse(atempv1[0]);
+            pGO.expPlayer = float.Parse(atempv1[0], CultureInfo.InvariantCulture);
         }
 
 
@@ -335,7 +336,7 @@ public class userData : MonoBehaviour
         foreach (string[] atempv11 in mel4)
         {
             
-            pGO.powerLevel = float.Parse(atempv11[0]);
+            pGO.powerLevel = float.Parse(atempv11[0], CultureInfo.InvariantCulture);
             
         }
 
@@ -352,7 +353,10 @@ public class userData : MonoBehaviour
                 statusString = "Cannot Enter charData";
                 pGO.powerLevel = -101;
             }
-            pGO.powerLevel = 500;
+            else
+            {
+                pGO.powerLevel = 500;
+            }
 
         }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Xunit;
@@ -39,5 +40,27 @@ public class SaveTests : GameTest
         Assert.Equal(new[] { "it's", "7", "0.5" }, (string[])Db.SingleSelectWhere("probe", "*", "a", "=", "'it''s'")[0]);
         Assert.Empty(Db.SingleSelectWhere("probe", "a", "a", "=", "'x'' OR ''1''=''1'"));
         Assert.Equal(0, Db.UpdateTable("probe", new[] { "b" }, new[] { "8" }, new[] { "a" }, new[] { "'x'' OR ''1''=''1'" }));
+    }
+
+    [Fact]
+    public void FractionsAreSavedAndLoadedAlikeOnAPhoneWithADecimalComma()
+    {
+        CultureInfo phone = (CultureInfo)CultureInfo.InvariantCulture.Clone(), before = CultureInfo.CurrentCulture;
+        (phone.NumberFormat.NumberDecimalSeparator, phone.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = phone;
+        try
+        {
+            Run("wait 1");
+            (Save.hpPlayer, Save.expPlayer) = (0.75f, 0.025f);
+            User.updateDataDBZ();
+            Assert.Equal("real 0.75 real 0.025", Sql("SELECT group_concat(typeof(valueReal) || ' ' || valueReal, ' ') FROM ballsDataTest8 WHERE fieldName IN ('health', 'experience')"));
+            Host.Start(dataPath);
+            Run("wait 1");
+            Assert.Equal((0.75f, 0.025f), (Save.hpPlayer, Save.expPlayer));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 }
