@@ -61,7 +61,7 @@ public class RingTests : GameTest
     {
         Run("wait 0.1");
         Vector2 cell = Get<GridLayoutGroup>("ballGrid").cellSize;
-        Assert.Equal((90f, 90f), (cell.x, cell.y));
+        Assert.Equal((260f / 3, 260f / 3), (cell.x, cell.y));
     }
 
     [Fact]
