@@ -335,9 +335,9 @@ public class worldCtrl2 : MonoBehaviour
 
         // gameOver makes the outcome apply once; later frames only hold the end animations.
         if(hpset && persistScript.hpPlayer <= 0.0f){
-            StartCoroutine(WaitForSecs (5f, 2) );
             if(!gameOver)
             {
+                StartCoroutine(WaitForSecs (5f, 2) );
                 powerOff();
                 gameOver =  true;
                 if(!practice)
@@ -359,8 +359,8 @@ public class worldCtrl2 : MonoBehaviour
         // enemyName.
         if(enemy.gameObject.GetComponent<OpponentRandomMovement>().hits<=0){
             player.Rotate(Vector3.up * Time.deltaTime*180); 
-            StartCoroutine(WaitForSecs (5f, 2) );
             if(!gameOver){
+                StartCoroutine(WaitForSecs (5f, 2) );
                 persistScript.winsCount[persistScript.enemyName] += 1;
                 gameOver =  true;
                 if(!practice)
