@@ -97,8 +97,12 @@ public class scouterCtrl : MonoBehaviour {
             if (Mathf.Abs(Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, dbz2CatchGO.transform.localPosition)) < 0.2)
             {
                 AudioSource audio = GetComponent<AudioSource>();
-                audio.Play();
-                audio.Play(44100);
+                // A sound already playing or waiting out its delay is left to run, not started again.
+                if (!audio.isPlaying)
+                {
+                    audio.Play();
+                    audio.Play(44100);
+                }
                 // Per-frame steps: about 100 frames inside the zone fill the lock, and decay
                 // outside is ten times slower.
                 lockLevel+= 0.01f;

@@ -78,8 +78,12 @@ public class scouterCtrl2 : MonoBehaviour {
         if (Mathf.Abs(Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, dbz2CatchGO.transform.localPosition)) < 0.45f)
         {
             AudioSource audio = GetComponent<AudioSource>();
-            audio.Play();
-            audio.Play(44100);
+            // A sound already playing or waiting out its delay is left to run, not started again.
+            if (!audio.isPlaying)
+            {
+                audio.Play();
+                audio.Play(44100);
+            }
         }
     }
 }
