@@ -102,7 +102,7 @@ public class cameractrlmap : MonoBehaviour
                 // persistScript is only assigned here or in Start, so a catch tap before either
                 // leaves it null.
                 GameObject go = Instantiate(Resources.Load("persistObject"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-                this.persistScript = go.GetComponent<persistGO>() as persistGO;
+                this.persistScript = go.GetComponent<persistGO>();
                
             }
             else
@@ -202,7 +202,7 @@ public class cameractrlmap : MonoBehaviour
 
                         GameObject go = GameObject.Find("MainPanel");
                         go.GetComponent<Animator>().SetBool("open", true);
-                        go.transform.Find("Header/Text").gameObject.GetComponent<Text>().text = recipient.name.ToString();
+                        go.transform.Find("Header/Text").gameObject.GetComponent<Text>().text = recipient.name;
                     }
                     else if (recipient.GetComponent<OnlineMapsBuildingBuiltIn>())
                     {
@@ -322,7 +322,7 @@ public class cameractrlmap : MonoBehaviour
         minCamHeight = 50;
         if (GameObject.Find("persistObject(Clone)") != null)
         {
-            this.persistScript = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>() as persistGO;
+            this.persistScript = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>();
         }
 
         

@@ -72,7 +72,7 @@ public class gokuStats : MonoBehaviour
 
 
         // Requires the persistent object to already exist; otherwise the lookup fails.
-        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent(typeof(persistGO)) as persistGO;
+        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>();
 
         GameObject.Find("gokuStatsName").GetComponent<Text>().text = "Goku (" + persistScript.username + ")";
         GameObject.Find("gokuStatsLevelText").GetComponent<Text>().text = "Power Level " + persistScript.powerLevel.ToString();

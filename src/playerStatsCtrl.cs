@@ -43,7 +43,7 @@ public class playerStatsCtrl : MonoBehaviour
         transform.localScale = new Vector3(1, 1, 1);
 
         enemyNameStats = enemyName;
-        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent(typeof(persistGO)) as persistGO;
+        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>();
         // Stored on the persistent object so challengeOpponent and the fight use the same
         // opponent.
         persistScript.enemyName = enemyName;
@@ -53,7 +53,7 @@ public class playerStatsCtrl : MonoBehaviour
         // enemyName must be both a Resources path and a key in winsCount and challengesCount; the
         // prefab also needs a playerDataCtrl component.
         palyer4StatsGO = Instantiate(Resources.Load(enemyName) , new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-        playerDataCtrl playerDataCtrlScript = palyer4StatsGO.GetComponent(typeof(playerDataCtrl)) as playerDataCtrl;
+        playerDataCtrl playerDataCtrlScript = palyer4StatsGO.GetComponent<playerDataCtrl>();
         persistScript.enemyLevel = float.Parse(playerDataCtrlScript.level);
 
         palyer4StatsGO.name = "statsPlayer";
@@ -84,7 +84,7 @@ public class playerStatsCtrl : MonoBehaviour
 
     public void challengeOpponent()
     {
-        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent(typeof(persistGO)) as persistGO;
+        persistGO persistScript = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>();
 
         // The challenge is counted before the fight starts, so a fight that is abandoned still
         // counts as a loss in the ratio.

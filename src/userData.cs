@@ -490,7 +490,7 @@ public class userData : MonoBehaviour
     {
         // This query only checks whether a table named users exists. The reader it returns is not
         // read.
-        IDataReader tReader = (IDataReader)db.BasicQuery("SELECT name FROM sqlite_master WHERE type = 'table' AND name = 'users';");
+        IDataReader tReader = db.BasicQuery("SELECT name FROM sqlite_master WHERE type = 'table' AND name = 'users';");
 
     }
 

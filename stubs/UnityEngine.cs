@@ -70,7 +70,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
 
         /// <summary>An object of exactly this name in the scene, or null.</summary>
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.InScene);
