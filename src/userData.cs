@@ -14,7 +14,7 @@ public class userData : MonoBehaviour
 
     public class userInfo
     {
-        public int ballCOunt;
+        public int ballCount;
     }
 
     private string statusString = "ppppqqaaa";
@@ -30,7 +30,7 @@ public class userData : MonoBehaviour
     private int score;
     private bool justStarted;
 
-    private GameObject alterGO;
+    private GameObject alertGO;
     public string tableName;
     
     public GameObject persistObjectZ;
@@ -47,7 +47,7 @@ public class userData : MonoBehaviour
     /// </summary>
     void Start()
     {
-        alterGO = GameObject.Find("alertText");
+        alertGO = GameObject.Find("alertText");
         db.OpenDB("dragonballz.db");
         db.CreateTable(tableName, col, colType);
         statusString = "Opened Data base ";
@@ -77,20 +77,20 @@ public class userData : MonoBehaviour
                 {
                     for (int i = 1; i <= 7; i++)
                     {
-                        string[] cooll = { "ballName", "ballCount" };
+                        string[] ballCols = { "ballName", "ballCount" };
                         // Text values are passed as ready SQL literals in single quotes, while
                         // numbers stay bare. Rows are keyed by ball name, dbZL1 to dbZL7.
                         string thisBallname = "'dbZL" + i.ToString() + "'";
 
-                        string[] valll = { thisBallname, "0" };
+                        string[] ballValues = { thisBallname, "0" };
 
                         // dbZL1 and dbZL2 start with a count of 7. The other five start at 0.
                         if (i == 1 || i == 2)
                         {
-                            valll[1] = "7";
+                            ballValues[1] = "7";
                         }
 
-                        if (db.InsertIntoSpecific("ballsDataTest6", cooll, valll) == 0)
+                        if (db.InsertIntoSpecific("ballsDataTest6", ballCols, ballValues) == 0)
                         {
                             statusString = "Cannot Enter dragonballname";
                         }
@@ -107,28 +107,28 @@ public class userData : MonoBehaviour
                 // getDataUser adds it.
                 if (db.CreateTable("ballsDataTest8", col2, colType2))
                 {
-                    string[] cooll = { "fieldName", "valueReal", "valueText" };
-                    string[] val11 = { "'username'", "0.0", "'Goku'" };
+                    string[] usernameCols = { "fieldName", "valueReal", "valueText" };
+                    string[] usernameValues = { "'username'", "0.0", "'Goku'" };
 
-                    if (db.InsertIntoSpecific("ballsDataTest8", cooll, val11) == 0)
+                    if (db.InsertIntoSpecific("ballsDataTest8", usernameCols, usernameValues) == 0)
                     {
                         statusString = "Cannot Enter charData";
                     }
 
 
 
-                    string[] cooll2 = { "fieldName", "valueReal", "valueText" };
-                    string[] val112 = { "'health'", "1.0", "'NA'" };
+                    string[] healthCols = { "fieldName", "valueReal", "valueText" };
+                    string[] healthValues = { "'health'", "1.0", "'NA'" };
 
-                    if (db.InsertIntoSpecific("ballsDataTest8", cooll2, val112) == 0)
+                    if (db.InsertIntoSpecific("ballsDataTest8", healthCols, healthValues) == 0)
                     {
                         statusString = "Cannot Enter charData";
                     }
 
-                    string[] cooll23 = { "fieldName", "valueReal", "valueText" };
-                    string[] val1124 = { "'experience'", "0.0", "'NA'" };
+                    string[] experienceCols = { "fieldName", "valueReal", "valueText" };
+                    string[] experienceValues = { "'experience'", "0.0", "'NA'" };
 
-                    if (db.InsertIntoSpecific("ballsDataTest8", cooll23, val1124) == 0)
+                    if (db.InsertIntoSpecific("ballsDataTest8", experienceCols, experienceValues) == 0)
                     {
                         statusString = "Cannot Enter charData";
                     }
@@ -144,12 +144,12 @@ public class userData : MonoBehaviour
                 if (db.CreateTable("enemyData2", col3, colType3))
                 {
 
-                    foreach(string ezz in enemyNames)
+                    foreach(string enemyName in enemyNames)
                     {
-                        string[] cooll = { "enemyName", "winsCount", "challengesCount" };
-                        string[] val11 = { "'"+ezz+"'", "0", "0" };
+                        string[] enemyCols = { "enemyName", "winsCount", "challengesCount" };
+                        string[] enemyValues = { "'"+enemyName+"'", "0", "0" };
 
-                        if (db.InsertIntoSpecific("enemyData2", cooll, val11) == 0)
+                        if (db.InsertIntoSpecific("enemyData2", enemyCols, enemyValues) == 0)
                         {
                             statusString = "Cannot Enter charData";
                         }
@@ -251,19 +251,19 @@ public class userData : MonoBehaviour
 
 
 
-        foreach(string tr in enemyNames){
-            string ssss = "'" + tr + "'";
+        foreach(string enemyName in enemyNames){
+            string quotedName = "'" + enemyName + "'";
        
             string[] collName5 = new string[] { "winsCount", "challengesCount" };
-            string[] valuesName5 = new string[2] { pGO.winsCount[tr].ToString(), pGO.challengesCount[tr].ToString() };
+            string[] valuesName5 = new string[2] { pGO.winsCount[enemyName].ToString(), pGO.challengesCount[enemyName].ToString() };
             string[] colC5 = new string[] { "enemyName" };
-            string[] valC5 = new string[] { ssss };
+            string[] valC5 = new string[] { quotedName };
 
 
             if (db.UpdateTable("enemyData2", collName5, valuesName5, colC5, valC5) == 0)
             {
                 statusString = "Cannot Update enemyData2";
-                alterGO.GetComponent<Text>().text = statusString;
+                alertGO.GetComponent<Text>().text = statusString;
             }
 
 
@@ -290,53 +290,53 @@ public class userData : MonoBehaviour
             string thisBallname = "'dbZL" + i.ToString() + "'";
 
             // The row is matched on the quoted literal, for example 'dbZL3', not the bare name.
-            System.Collections.ArrayList tempList = db.SingleSelectWhere("ballsDataTest6", "ballCount", "ballName", "=", thisBallname);
+            System.Collections.ArrayList ballRows = db.SingleSelectWhere("ballsDataTest6", "ballCount", "ballName", "=", thisBallname);
 
-            foreach (string[] atempName in tempList)
+            foreach (string[] row in ballRows)
             {
-                pGO.dbCollected[i - 1] = int.Parse(atempName[0]);
+                pGO.dbCollected[i - 1] = int.Parse(row[0]);
             }
 
 
             statusString += ";  "+ thisBallname + ": " + pGO.dbCollected[i - 1].ToString();
         }
 
-        System.Collections.ArrayList elll = db.SingleSelectWhere("ballsDataTest8", "valueText", "fieldName", "=", "'username'");
+        System.Collections.ArrayList usernameRows = db.SingleSelectWhere("ballsDataTest8", "valueText", "fieldName", "=", "'username'");
 
         // The ball summary built above is discarded here.
         statusString = string.Empty;
-        foreach (string[] atemp1 in elll)
+        foreach (string[] row in usernameRows)
         {
-            statusString += ": he"+ atemp1[0];
-            pGO.username = atemp1[0];
+            statusString += ": he"+ row[0];
+            pGO.username = row[0];
         }
 
         statusString += ";?? " + pGO.username;
 
 
-        System.Collections.ArrayList mel2 = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'health'");
+        System.Collections.ArrayList healthRows = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'health'");
 
-        foreach (string[] atemp3 in mel2)
+        foreach (string[] row in healthRows)
         {
-            pGO.hpPlayer = float.Parse(atemp3[0], CultureInfo.InvariantCulture);
+            pGO.hpPlayer = float.Parse(row[0], CultureInfo.InvariantCulture);
         }
 
 
 
-        System.Collections.ArrayList mel3 = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'experience'");
+        System.Collections.ArrayList experienceRows = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'experience'");
 
-        foreach (string[] atempv1 in mel3)
+        foreach (string[] row in experienceRows)
         {
-            pGO.expPlayer = float.Parse(atempv1[0], CultureInfo.InvariantCulture);
+            pGO.expPlayer = float.Parse(row[0], CultureInfo.InvariantCulture);
         }
 
 
-        System.Collections.ArrayList mel4 = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'powerLevel'");
+        System.Collections.ArrayList powerLevelRows = db.SingleSelectWhere("ballsDataTest8", "valueReal", "fieldName", "=", "'powerLevel'");
 
-        foreach (string[] atempv11 in mel4)
+        foreach (string[] row in powerLevelRows)
         {
             
-            pGO.powerLevel = float.Parse(atempv11[0], CultureInfo.InvariantCulture);
+            pGO.powerLevel = float.Parse(row[0], CultureInfo.InvariantCulture);
             
         }
 
@@ -345,10 +345,10 @@ public class userData : MonoBehaviour
         if (pGO.powerLevel == -999)
         {
 
-            string[] cooll211 = { "fieldName", "valueReal", "valueText" };
-            string[] val1111 = { "'powerLevel'", "500", "'NA'" };
+            string[] powerLevelCols = { "fieldName", "valueReal", "valueText" };
+            string[] powerLevelValues = { "'powerLevel'", "500", "'NA'" };
 
-            if (db.InsertIntoSpecific("ballsDataTest8", cooll211, val1111) == 0)
+            if (db.InsertIntoSpecific("ballsDataTest8", powerLevelCols, powerLevelValues) == 0)
             {
                 statusString = "Cannot Enter charData";
                 pGO.powerLevel = -101;
@@ -375,32 +375,32 @@ public class userData : MonoBehaviour
 
 
 
-        foreach (string tr in enemyNames)
+        foreach (string enemyName in enemyNames)
         {
             // Wins and challenges are read in two passes over the same names. For each enemy, the
             // dictionary key is the bare name and the query value is the quoted one.
-            statusString += tr;
-            string ssss = "'" + tr + "'";
-            System.Collections.ArrayList mel5 = db.SingleSelectWhere("enemyData2", "winsCount", "enemyName", "=", ssss);
-            foreach (string[] atempv111 in mel5)
+            statusString += enemyName;
+            string quotedName = "'" + enemyName + "'";
+            System.Collections.ArrayList winsRows = db.SingleSelectWhere("enemyData2", "winsCount", "enemyName", "=", quotedName);
+            foreach (string[] row in winsRows)
             {
 
                 
-                pGO.winsCount[tr] = int.Parse(atempv111[0]);
+                pGO.winsCount[enemyName] = int.Parse(row[0]);
                 
 
             }
 
         }
 
-        foreach (string tr in enemyNames)
+        foreach (string enemyName in enemyNames)
         {
-            string ssss = "'" + tr + "'";
-            System.Collections.ArrayList mel6 = db.SingleSelectWhere("enemyData2", "challengesCount", "enemyName", "=", ssss);
-            foreach (string[] atempv1111 in mel6)
+            string quotedName = "'" + enemyName + "'";
+            System.Collections.ArrayList challengesRows = db.SingleSelectWhere("enemyData2", "challengesCount", "enemyName", "=", quotedName);
+            foreach (string[] row in challengesRows)
             {
 
-                pGO.challengesCount[tr] = int.Parse(atempv1111[0]);
+                pGO.challengesCount[enemyName] = int.Parse(row[0]);
 
 
             }
@@ -470,7 +470,7 @@ public class userData : MonoBehaviour
         statusString = "got it";
         IDataReader tReader = db.BasicQuery("SELECT * FROM userdata;");
         string[] sFirstLine = new string[tReader.FieldCount];
-        System.Collections.ArrayList dataa = new System.Collections.ArrayList();
+        System.Collections.ArrayList rows = new System.Collections.ArrayList();
 
         statusString = "got it2222222222222222";
         while (tReader.Read())
@@ -480,7 +480,7 @@ public class userData : MonoBehaviour
                 sFirstLine[i] = tReader.GetString(i);
                 statusString += "|||" + sFirstLine[i];
             }
-            dataa.Add(sFirstLine);
+            rows.Add(sFirstLine);
 
         }
         OnGUI();
@@ -510,7 +510,7 @@ public class userData : MonoBehaviour
     public void getData()
     {
         statusString = "Getting Data";
-        System.Collections.ArrayList utlfFirst2 = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'Dragon'"); ;
+        System.Collections.ArrayList rows = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'Dragon'");
 
         OnGUI();
     }
@@ -518,7 +518,7 @@ public class userData : MonoBehaviour
     public void getData2()
     {
         statusString = "Getting Data";
-        System.Collections.ArrayList utlfFirst2 = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'MOUSE'"); ;
+        System.Collections.ArrayList rows = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'MOUSE'");
     
 
 
@@ -528,7 +528,7 @@ public class userData : MonoBehaviour
     public void getData3()
     {
         statusString = "Getting Data";
-        System.Collections.ArrayList utlfFirst2 = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'CAT'"); ;
+        System.Collections.ArrayList rows = db.SingleSelectWhere("characterTable", "*", "charactername", "=", "'CAT'");
   
 
         OnGUI();
@@ -551,26 +551,26 @@ public class userData : MonoBehaviour
     {
 		// The first six columns of createTable are filled here. kp is left out so autoincrement
 		// assigns it.
-		string[] cooll = {"characterid","charactername","prefabname","locked","strength","count"};
-		string[] val11 = { "'axBBcx1-15A-859'","'Dragon'", "'DragonUpdateModel'", "0", "1.23", "99" };
+		string[] cols = {"characterid","charactername","prefabname","locked","strength","count"};
+		string[] values = { "'axBBcx1-15A-859'","'Dragon'", "'DragonUpdateModel'", "0", "1.23", "99" };
 
-        db.InsertIntoSpecific("characterTable", cooll, val11);
+        db.InsertIntoSpecific("characterTable", cols, values);
     }
 
     public void addData2()
     {
-		string[] cooll = {"characterid","charactername","prefabname","locked","strength","count"};
-		string[] val11 = { "'axBBcx1-15A-859'","'MOUSE'", "'MOUSEMODEL'", "444", "333","747" };
+		string[] cols = {"characterid","charactername","prefabname","locked","strength","count"};
+		string[] values = { "'axBBcx1-15A-859'","'MOUSE'", "'MOUSEMODEL'", "444", "333","747" };
 
-        db.InsertIntoSpecific("characterTable", cooll, val11);
+        db.InsertIntoSpecific("characterTable", cols, values);
     }
 
     public void addData3()
     {
-		string[] cooll = {"characterid","charactername","prefabname","locked","strength","count"};
-		string[] val11 = { "'pppppp'","'CAT'", "'CAT_MODEL'", "1", "0.007","888" };
+		string[] cols = {"characterid","charactername","prefabname","locked","strength","count"};
+		string[] values = { "'pppppp'","'CAT'", "'CAT_MODEL'", "1", "0.007","888" };
 
-        db.InsertIntoSpecific("characterTable", cooll, val11);
+        db.InsertIntoSpecific("characterTable", cols, values);
     }
 
 
