@@ -34,7 +34,7 @@ public class cameractrlmap : MonoBehaviour
     /// <summary>
     /// A full turn in radians, used to convert the orbit angle into degrees for the compass.
     /// </summary>
-    private float angle = Mathf.PI * 2;
+    private float fullTurn = Mathf.PI * 2;
     private GameObject buttonGO;
     public GameObject ARCAMFAB;
     private GameObject ARcamera;
@@ -130,11 +130,11 @@ public class cameractrlmap : MonoBehaviour
                 Vector3 newCamPos = new Vector3(oldPos.x * Mathf.Cos(deltaX) - oldPos.z * Mathf.Sin(deltaX), 0, oldPos.x * Mathf.Sin(deltaX) + oldPos.z * Mathf.Cos(deltaX));
                 // Turns the compass by the same angle in degrees in the opposite direction, so it
                 // stays aligned with the map.
-                compass.rotation = compass.rotation * Quaternion.Euler(new Vector3(0, 0, (-deltaX * 360) / angle));
+                compass.rotation = compass.rotation * Quaternion.Euler(new Vector3(0, 0, (-deltaX * 360) / fullTurn));
                 // Height is kept from the current position; only the horizontal offset is rotated.
-                Vector3 newPosnew = new Vector3(newCamPos.x + player.position.x, this.transform.position.y, newCamPos.z + player.position.z);
+                Vector3 newPos = new Vector3(newCamPos.x + player.position.x, this.transform.position.y, newCamPos.z + player.position.z);
 
-                this.transform.position = newPosnew;
+                this.transform.position = newPos;
                 // Aims at a point minCamHeight above the player, not at the player's feet.
                 this.transform.LookAt(player.position + new Vector3(0, minCamHeight, 0));
             }

@@ -65,16 +65,16 @@ public class playerStatsCtrl : MonoBehaviour
 
         GameObject.Find("playerStatsWinsText").GetComponent<Text>().text = persistScript.winsCount[persistScript.enemyName] + "/" + persistScript.challengesCount[persistScript.enemyName] + "  Wins";
 
-        int demonification = persistScript.challengesCount[persistScript.enemyName];
+        int denominator = persistScript.challengesCount[persistScript.enemyName];
 
         // Guards against dividing by zero before any challenge, so 0 wins out of 0 shows an empty
         // bar.
-        if(demonification <= 0)
+        if(denominator <= 0)
         {
-            demonification = 1;
+            denominator = 1;
         }
         // Win ratio as a 0..1 bar, for example 3 wins out of 4 challenges gives 0.75.
-        GameObject.Find("playerStatsWinsBar").GetComponent<Scrollbar>().size = (float)persistScript.winsCount[persistScript.enemyName] / demonification ;
+        GameObject.Find("playerStatsWinsBar").GetComponent<Scrollbar>().size = (float)persistScript.winsCount[persistScript.enemyName] / denominator ;
         GameObject.Find("StatsPlayerName").GetComponent<Text>().text = playerDataCtrlScript.fullName;
         GameObject.Find("playerStatsLevelText").GetComponent<Text>().text = playerDataCtrlScript.level;
         GameObject.Find("specialPowerText").GetComponent<Text>().text = playerDataCtrlScript.specialStrengths;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// </summary>
 public class scouterCtrl2 : MonoBehaviour {
 
-    GameObject dbz2CatchGO;
+    GameObject enemyGO;
     Transform arCamera;
     public bool isenabled;
     bool isLoaded;
@@ -47,7 +47,7 @@ public class scouterCtrl2 : MonoBehaviour {
         InvokeRepeating("addArrows", 1.0f, 1.5f);
 
         // Looked up once, so both objects must exist when this starts, or every Update throws.
-        dbz2CatchGO = GameObject.Find("enemyPlayer");
+        enemyGO = GameObject.Find("enemyPlayer");
         arCamera = GameObject.Find("Camera").transform;
         persistGO data = GameObject.Find("persistObject(Clone)").GetComponent<persistGO>();
         // Sprite name is the enemy name followed by "Img".
@@ -56,7 +56,7 @@ public class scouterCtrl2 : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition) > 0)
+        if (Vector3.Dot(arCamera.right, enemyGO.transform.localPosition) > 0)
         {
             GameObject.Find("dbzDetector2").transform.localScale = new Vector3(1, 1, 1);
         }
@@ -65,9 +65,9 @@ public class scouterCtrl2 : MonoBehaviour {
             GameObject.Find("dbzDetector2").transform.localScale = new Vector3(-1, 1, -1);
         }
 
-        if (Mathf.Abs(Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, dbz2CatchGO.transform.localPosition)) < 1)
+        if (Mathf.Abs(Vector3.Dot(arCamera.right, enemyGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, enemyGO.transform.localPosition)) < 1)
         {
-            GameObject.Find("dectectorPanel2").transform.localScale = new Vector3(1, 1, 1) * (0.1f + Mathf.Abs(Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, dbz2CatchGO.transform.localPosition)));
+            GameObject.Find("dectectorPanel2").transform.localScale = new Vector3(1, 1, 1) * (0.1f + Mathf.Abs(Vector3.Dot(arCamera.right, enemyGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, enemyGO.transform.localPosition)));
         }
         else
         {
@@ -75,7 +75,7 @@ public class scouterCtrl2 : MonoBehaviour {
         }
 
         // A wider zone than scouterCtrl's 0.2.
-        if (Mathf.Abs(Vector3.Dot(arCamera.right, dbz2CatchGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, dbz2CatchGO.transform.localPosition)) < 0.45f)
+        if (Mathf.Abs(Vector3.Dot(arCamera.right, enemyGO.transform.localPosition)) + Mathf.Abs(Vector3.Dot(arCamera.up, enemyGO.transform.localPosition)) < 0.45f)
         {
             AudioSource audio = GetComponent<AudioSource>();
             // A sound already playing or waiting out its delay is left to run, not started again.

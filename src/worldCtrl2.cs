@@ -199,9 +199,9 @@ public class worldCtrl2 : MonoBehaviour
         
         // The enemy's position is projected onto the ring in local XZ. At the exact centre,
         // normalized gives zero and the target becomes the centre.
-        Vector3 playerTPosNormal =  new Vector3(enemy.localPosition.x, 0, enemy.localPosition.z).normalized*ringRadius;
-        float n1 = playerTPosNormal.x*Mathf.Cos(angle) - playerTPosNormal.z*Mathf.Sin(angle);
-        float n2 = playerTPosNormal.x*Mathf.Sin(angle) + playerTPosNormal.z*Mathf.Cos(angle);
+        Vector3 enemyPosOnRing =  new Vector3(enemy.localPosition.x, 0, enemy.localPosition.z).normalized*ringRadius;
+        float n1 = enemyPosOnRing.x*Mathf.Cos(angle) - enemyPosOnRing.z*Mathf.Sin(angle);
+        float n2 = enemyPosOnRing.x*Mathf.Sin(angle) + enemyPosOnRing.z*Mathf.Cos(angle);
 
         enemyTargetPosition = new Vector3(n1, 0, n2) + new Vector3(0, enemyHeight, 0);
         // Teleport: the position is set directly instead of eased.
@@ -382,9 +382,9 @@ public class worldCtrl2 : MonoBehaviour
             // The angle decays by 0.9 per frame plus noise, so the enemy drifts around the ring.
             angle = angle*0.9f + 0.2f*(UnityEngine.Random.value - 0.5f);
 
-            Vector3 playerTPosNormal =  new Vector3(enemy.localPosition.x, 0, enemy.localPosition.z).normalized*ringRadius;
-            float n1 = playerTPosNormal.x*Mathf.Cos(angle) - playerTPosNormal.z*Mathf.Sin(angle);
-            float n2 = playerTPosNormal.x*Mathf.Sin(angle) + playerTPosNormal.z*Mathf.Cos(angle);
+            Vector3 enemyPosOnRing =  new Vector3(enemy.localPosition.x, 0, enemy.localPosition.z).normalized*ringRadius;
+            float n1 = enemyPosOnRing.x*Mathf.Cos(angle) - enemyPosOnRing.z*Mathf.Sin(angle);
+            float n2 = enemyPosOnRing.x*Mathf.Sin(angle) + enemyPosOnRing.z*Mathf.Cos(angle);
 
             enemyTargetPosition = new Vector3(n1, 0, n2) + new Vector3(0, enemyHeight, 0);
             // Eases 3% of the remaining distance per frame.
