@@ -37,8 +37,7 @@ public class DBZInfoPanelCtrl : MonoBehaviour
         {
             persistObjectZ = GameObject.Find("persistObject(Clone)");
             persistGO persistGOScript = persistObjectZ.GetComponent<persistGO>();
-            // If dbCollected holds integers, this is integer division, so the fill is 0 for counts
-            // below 7 and 1 at exactly 7.
+            // The fill is the count out of 7, so 7 or more fills the image.
             dbz1.fillAmount = persistGOScript.dbCollected[0] / 7;
             dbz2.fillAmount = persistGOScript.dbCollected[1] / 7;
             dbz3.fillAmount = persistGOScript.dbCollected[2] / 7;

@@ -111,8 +111,7 @@ public class cameractrlmap : MonoBehaviour
              
             }
         }
-        string tempn = "privinix";
-        Debug.Log(tempn.Substring(0, 3));
+        Debug.Log("privinix".Substring(0, 3));
 
         if (Input.touchCount == 1)
         {
@@ -164,9 +163,6 @@ public class cameractrlmap : MonoBehaviour
             // minCamHeight..maxCamHeight (50..1000 after Start).
             float newHeight = Mathf.Max(minCamHeight, deltaMagnitudeDiff * 5 + this.transform.position.y);
             newHeight = Mathf.Min(maxCamHeight, newHeight);
-
-
-            Vector3 oldPos = this.transform.position - new Vector3(player.position.x, 0, player.position.z);
 
 
             this.transform.position = new Vector3(this.transform.position.x, newHeight, this.transform.position.z);

@@ -109,7 +109,7 @@ public class fireBallCtrl : MonoBehaviour {
 					if (Input.GetTouch (0).phase == TouchPhase.Ended && !justenabled) {
 						// E.g. power 1, verVelocity 1 gives forward*6 + up*1.5; both 0 give
 						// forward*1 + up*1.
-						rb.velocity = (((camera.forward*(1 + 5 * power)) + (camera.up*(1 + verVelocity*0.5f))));
+						rb.velocity = camera.forward*(1 + 5 * power) + camera.up*(1 + verVelocity*0.5f);
 							rb.useGravity = true;
 							// Enemy dodges with about 70% chance on level 2 and 90% on levels 3 to
 							// 5.

@@ -54,7 +54,7 @@ public class gokuStats : MonoBehaviour
 
         gokuKid = Instantiate(Resources.Load("GokuKO"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         gokuKid.name = "GokuKOstats";
-        gokuKid.transform.parent = MCAM; ;
+        gokuKid.transform.parent = MCAM;
         gokuKid.transform.localPosition = new Vector3(0, 0, 0.9f);
         gokuKid.transform.localScale = new Vector3(2, 2, 2);
         gokuKid.transform.LookAt(MCAM);

@@ -57,7 +57,7 @@ public class playerStatsCtrl : MonoBehaviour
         persistScript.enemyLevel = float.Parse(playerDataCtrlScript.level);
 
         palyer4StatsGO.name = "statsPlayer";
-        palyer4StatsGO.transform.parent = MCAM; ;
+        palyer4StatsGO.transform.parent = MCAM;
         palyer4StatsGO.transform.localPosition = new Vector3(0, 0.05f + playerDataCtrlScript.yaxisMove, 0.9f);
         palyer4StatsGO.transform.localScale = new Vector3(2, 2, 2) * playerDataCtrlScript.scaleFactor;
         palyer4StatsGO.transform.LookAt(MCAM);

@@ -50,7 +50,7 @@ public class worldCtrl : MonoBehaviour
     }
     void CharacterEvents ()
     {
-        // -3 is Idle int he enemy ctr
+        // -3 is idle in the enemy controller
         int currentState = enemyAnimator.GetInteger("state");
         if(currentState == -3)
         {

@@ -170,8 +170,7 @@ public class worldCtrl2 : MonoBehaviour
         if (eventID ==2)
         {
             GameObject.Find("database").GetComponent<userData>().updateDataDBZ();
-            GameObject mparent =  GameObject.Find("MapParent");
-            mparent.transform.localScale = new Vector3(1,1,1);
+            GameObject.Find("MapParent").transform.localScale = new Vector3(1,1,1);
             GameObject.Find("Map").GetComponent<updatecoordinates>().setLocation();
             
             if (practice)
@@ -211,7 +210,7 @@ public class worldCtrl2 : MonoBehaviour
 
     void CharacterEventsLevel1 ()
     {
-        // -3 is Idle int he enemy ctr
+        // -3 is idle in the enemy controller
         int currentState = enemyAnimator.GetInteger("state");
         if(currentState == -3)
         {
@@ -231,7 +230,7 @@ public class worldCtrl2 : MonoBehaviour
     }
     void CharacterEventsLevel2 ()
     {
-        // -3 is Idle int he enemy ctr
+        // -3 is idle in the enemy controller
         int currentState = enemyAnimator.GetInteger("state");
         if(currentState == -3)
         {
@@ -255,7 +254,7 @@ public class worldCtrl2 : MonoBehaviour
     }
     void CharacterEventsLevel3 ()
     {
-        // -3 is Idle int he enemy ctr
+        // -3 is idle in the enemy controller
         int currentState = enemyAnimator.GetInteger("state");
         if(currentState == -3)
         {
